@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class GreenLaserPistol : GreenObject
+{
+    public Vector3 startPos;
+
+    public override void InitGreenObject()
+    {
+        base.InitGreenObject();
+        startPos = position;
+        contactSphere = true;
+        radius = 0.8f * UnitUtils.PLAYER_RADIUS;
+    }
+
+    public override void UpdateGreenObject()
+    {
+        base.UpdateGreenObject();
+        position = startPos + 0.2f * GreenSinus.GetSin() * Vector3.up;
+    }
+
+    public override void GreenContact(GreenObject greenObj)
+    {
+        base.GreenContact(greenObj);
+        if (greenObj.trait == GreenTrait.PLAYER)
+        {
+            visible = false;
+            updated = false;
+            Sounds.PlaySound(SoundsEnum.PICK_ITEM);
+            (greenObj as UnitPlayer).SetWeapon(GreenUnit.GreenWeapon.BLASTER);
+        }
+    }
+}
