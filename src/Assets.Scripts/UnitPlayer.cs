@@ -333,7 +333,7 @@ public class UnitPlayer : GreenUnit
 
             if (GreenInput.attackAction == GreenAction.DOWN)
             {
-                if (greenWeapon == GreenWeapon.NONE)
+                if (greenWeapon == GreenWeapon.POWER_ATTACK)
                 {
                     if (!onTheEdge)
                     {
@@ -382,7 +382,7 @@ public class UnitPlayer : GreenUnit
 
     public void UpdateAttack()
     {
-        if (greenWeapon == GreenWeapon.NONE)
+        if (greenWeapon == GreenWeapon.POWER_ATTACK)
         {
             if (attackFlag)
             {
@@ -529,7 +529,7 @@ public class UnitPlayer : GreenUnit
                     else if (attackFlag)
                     {
                         swordAttack = Random.Range(1, 4);
-                        Sounds.PlaySound(SoundsEnum.SWORD_MOVE_1 + (swordAttack - 1));
+                        Sounds.PlaySound(SoundsEnum.SWORD_SWING_1 + (swordAttack - 1));
                         attackIv = 0.0f;
                         weaponPos = UnitUtils.GetSwordPos(swordAttack, attackIv);
                         weaponRot = UnitUtils.GetSwordRot(swordAttack, attackIv);
@@ -629,7 +629,7 @@ public class UnitPlayer : GreenUnit
             if (swordSide == 1)
             {
                 if (gMissle.moveVector.x < 0 && GreenEdge.GetEdgeType(gMissle.moveVector)
-                    == GreenEdge.EdgeType.IN)
+                    == GreenEdge.EdgeType.H)
                 {
                     BlockMissle(gMissle);
                     return false;
@@ -643,7 +643,7 @@ public class UnitPlayer : GreenUnit
             else
             {
                 if (gMissle.moveVector.x > 0 && GreenEdge.GetEdgeType(gMissle.moveVector)
-                    == GreenEdge.EdgeType.IN)
+                    == GreenEdge.EdgeType.H)
                 {
                     BlockMissle(gMissle);
                     return false;

@@ -413,7 +413,7 @@ public class UnitRed : GreenUnit
             if (enemy)
             {
                 UnitPlayer playerObj = greenObj as UnitPlayer;
-                if (playerObj.attackFlag && playerObj.greenWeapon == GreenWeapon.NONE)
+                if (playerObj.attackFlag && playerObj.greenWeapon == GreenWeapon.POWER_ATTACK)
                 {
                     if (playerObj.position.y > position.y)
                     {

@@ -358,7 +358,7 @@ public class UnitYellow : GreenUnit
 		{
 			if(swordSide == 1)
 			{
-				if(gMissle.moveVector.x < 0 && GreenEdge.GetEdgeType(gMissle.moveVector) == GreenEdge.EdgeDirection.NONE)
+				if(gMissle.moveVector.x < 0 && GreenEdge.GetEdgeType(gMissle.moveVector) == GreenEdge.EdgeType.H)
 				{
 					BlockMissle(gMissle);
 					return false;
@@ -371,7 +371,7 @@ public class UnitYellow : GreenUnit
 			}
 			else
 			{
-				if(gMissle.moveVector.x > 0 && GreenEdge.GetEdgeType(gMissle.moveVector) == GreenEdge.EdgeDirection.NONE)
+				if(gMissle.moveVector.x > 0 && GreenEdge.GetEdgeType(gMissle.moveVector) == GreenEdge.EdgeType.H)
 				{
 					BlockMissle(gMissle);
 					return false;

@@ -85,7 +85,7 @@ public class GameMenuController : MonoBehaviour
 
 		if (GreenLevelData.Get () != null && GreenLevelData.Get ().greenPlayer != null && playerWeapon != GreenLevelData.Get ().greenPlayer.greenWeapon) {
 			playerWeapon = GreenLevelData.Get ().greenPlayer.greenWeapon;
-			if (playerWeapon == GreenUnit.GreenWeapon.SLIDE) {
+			if (playerWeapon == GreenUnit.GreenWeapon.POWER_ATTACK) {
 				attackSprite.SetSprite("hit_slide");
 			}
 			else if (playerWeapon == GreenUnit.GreenWeapon.BLASTER) {

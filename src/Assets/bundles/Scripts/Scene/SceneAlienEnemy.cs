@@ -63,7 +63,7 @@ public class SceneAlienEnemy: SceneObject
 			if(!alienSucker.edgeDrop)
 			{
 				backSprite.scale = new Vector3(1f+0.2f*alienSucker.squeeze, 1f-0.2f*alienSucker.squeeze, 1f);
-				if(alienSucker.horizontalEdgeDir != GreenUnit.Direction.NONE)
+				if(alienSucker.horizontalEdgeDir != GreenEdge.EdgeDirection.NONE)
 				{
 					backSprite.transform.localPosition = Vector3.zero+0.05f*alienSucker.squeeze*Vector3.down;
 				}
@@ -71,7 +71,7 @@ public class SceneAlienEnemy: SceneObject
 			else
 			{
 				backSprite.scale = new Vector3(1f-0.2f*alienSucker.squeeze, 1f+0.2f*alienSucker.squeeze, 1f);
-				if(alienSucker.horizontalEdgeDir != GreenUnit.Direction.NONE)
+				if(alienSucker.horizontalEdgeDir != GreenEdge.EdgeDirection.NONE)
 				{
 					backSprite.transform.localPosition = Vector3.zero-0.1f*alienSucker.squeeze*Vector3.down;
 				}

@@ -1,0 +1,7 @@
+public enum GreenAction
+{
+	NONE,
+	DOWN,
+	PRESS,
+	UP
+}

@@ -1,0 +1,4 @@
+public enum SoundsEnum2
+{
+	LIGHTNING
+}
