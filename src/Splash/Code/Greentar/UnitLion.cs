@@ -57,7 +57,7 @@ public class UnitLion : GreenUnit
         {
             if(onTheEdge)
             {
-                if(horizontalEdgeDir!=GreenEdge.EdgeDirection.N)
+                if(horizontalEdgeDir!=GreenEdge.EdgeDirection.NONE)
                 {
                     if(greenTarget!=null)
                     {
@@ -109,7 +109,7 @@ public class UnitLion : GreenUnit
             {
                 if (onTheEdge)
                 {
-                    if (horizontalEdgeDir != GreenEdge.EdgeDirection.N)
+                    if (horizontalEdgeDir != GreenEdge.EdgeDirection.NONE)
                     {
                         if (moveRight)
                         {
