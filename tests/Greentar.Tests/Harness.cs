@@ -58,11 +58,18 @@ public sealed class Game : IDisposable
 		return Host.Status();
 	}
 
-	// Starts the saved level from the menu and waits until it is loaded and shown.
+	// Starts the level from the menu; answers once it is loaded and shown, before its first frame.
 	public string Start(int level)
 	{
 		GreenPrefs.SetCurrentLevel(level);
-		return Run("click start\nframes 40");
+		Run("click start");
+		GameMenuController menu = Controller.gameMenuController;
+		do
+		{
+			Host.Frames(1);
+		}
+		while (!Controller.gameStarted || !(menu.gameObject.activeSelf || menu.skipButton.activeSelf));
+		return Run("frames 1");
 	}
 
 	public T Unit<T>() where T : GreenUnit

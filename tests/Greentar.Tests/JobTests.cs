@@ -105,7 +105,7 @@ public class JobTests
 		using (Game game = new Game(new[] { "1:" + Game.Floor + "STICK NONE -6 0.3 180 2 0.5 true\n" }))
 		{
 			game.Start(1);
-			Assert.Contains("STICK", game.Run("hold Space\nframes 40\nrelease Space\nframes 60"));
+			Assert.Contains("STICK", game.Run("frames 10\nhold Space\nframes 40\nrelease Space\nframes 60"));
 			Assert.True(game.Player.stick);
 			Assert.Equal(0.05f - 0.34f, game.Player.position.y, 2);
 		}
@@ -144,7 +144,7 @@ public class JobTests
 		using (Game game = new Game(new[] { "1:" + Game.Floor + "ALIEN_SUCKER_ENEMY NONE -4 -1.7 0 0 0 true\n" }))
 		{
 			game.Start(1);
-			Assert.Contains("paralysed", game.Run("frames 240"));
+			Assert.Contains("paralysed", game.Run("frames 300"));
 			Assert.True(game.Unit<UnitSucker>().onTarget);
 			Assert.StartsWith("continue", game.Run("frames 70"));
 		}
@@ -169,7 +169,7 @@ public class JobTests
 	[Fact]
 	public void EndGateSavesTheScoreAndLoadsTheNextLevel()
 	{
-		string level = Game.Floor + "TELEPORT_EFFECT NONE -6 -1.6 0 0 0 false\nGEM NONE -5 -1.4 0 0 0 true\nGATE_END NONE -3 -1.3 0 0 0 true\n";
+		string level = Game.Floor + "TELEPORT_EFFECT NONE -6 -1.6 0 0 0 false\nGEM NONE -3 -1.4 0 0 0 true\nGATE_END NONE -1 -1.3 0 0 0 true\n";
 		using (Game game = new Game(new[] { "1:" + level, "2:" + Game.Floor }, "stored_gems=4"))
 		{
 			game.Start(1);
@@ -289,7 +289,7 @@ public class JobTests
 		{
 			game.Start(22);
 			Assert.Equal("Music2", Music(game));
-			string sounds = game.Run("hold RightArrow\ntap Space\nframes 60");
+			string sounds = game.Run("frames 10\nhold RightArrow\ntap Space\nframes 60");
 			Assert.Contains("JUMP", sounds);
 			Assert.Contains("GEM", sounds);
 		}
