@@ -116,7 +116,8 @@ public class PlayTests
 		string level = "PLAYER NONE 0 0 0 0 0 true\nNONE NONE 0 -2.5 0 22 1 true\nGEAR_BUTTON KEY_RED 0 -1.9 0 1 0.2 true\n"
 			+ "GEAR_LASER KEY_RED -2 -1.6 90 0 0 true\nSAND NONE -5 -1.68 0 0.64 0.64 true\n"
 			+ "GEAR_LASER KEY_RED 2 -1.6 -90 0 0 true\nGEAR_PIPE KEY_BLUE 5 -1.6 0 0.4 0.4 true\nGEAR_GATE KEY_BLUE 8 -0.5 0 0.5 3 true\n"
-			+ "GEAR_LASER KEY_RED 2 1 -90 0 0 true\nLASER_GATE CONSTANT 5 1 0 0.3 1 true\n";
+			+ "GEAR_LASER KEY_RED 2 1 -90 0 0 true\nLASER_GATE CONSTANT 5 1 0 0.3 1 true\n"
+			+ "GEAR_LASER KEY_RED 2 3 -90 0 0 true\nCIRCLE_LASER_SMALL NONE 5 3 0 0 0 true\n";
 		using (Game game = new Game(new[] { "1:" + level }))
 		{
 			game.Start(1);
@@ -129,7 +130,8 @@ public class PlayTests
 			Assert.True(game.Object<GearPipe>(GreenTrait.GEAR_PIPE).on);
 			Assert.False(game.Scene<ScenePipe>(game.Object<GearPipe>(GreenTrait.GEAR_PIPE)).liquidObject.gameObject.activeSelf);
 			Assert.True(game.Object<GreenGearGate>(GreenTrait.GEAR_GATE).toogle);
-			Assert.Contains(game.Level.greenMissles, missle => missle.updated && missle.moveVector.x < 0f && missle.position.y > 0f);
+			Assert.Contains(game.Level.greenMissles, missle => missle.updated && missle.moveVector.x < 0f && Mathf.Abs(missle.position.y - 1f) < 0.01f);
+			Assert.Contains(game.Level.greenMissles, missle => missle.updated && missle.moveVector.x < 0f && Mathf.Abs(missle.position.y - 3f) < 0.01f);
 			Assert.Equal(1, game.Object<GreenSand>(GreenTrait.SAND).sandDurability);
 		}
 	}
@@ -406,6 +408,82 @@ public class PlayTests
 			Assert.True(game.Object<GreenObject>(GreenTrait.CREDITS).visible);
 			Assert.StartsWith("menu | Start, best 3 gems 0:0 | saved level 0", game.Run("frames 2100"));
 			Assert.Equal(3, GreenPrefs.GetHighGems());
+		}
+	}
+
+	[Fact]
+	public void WallJumpsSwampsAndOutOfAir()
+	{
+		using (Game game = new Game(new[] { "1:" + Game.Floor.Replace("PLAYER NONE -6", "PLAYER NONE -9.5") }))
+		{
+			game.Start(1);
+			game.Run("frames 10\nhold LeftArrow\nframes 20\nhold Space\nframes 12\nrelease Space\nframes 4");
+			Assert.Equal(GreenEdge.EdgeDirection.ES, game.Player.verticalEdgeDir);
+			Assert.Equal(GreenEdge.EdgeDirection.NONE, game.Player.horizontalEdgeDir);
+			Assert.Contains("JUMP", game.Run("tap Space\nrelease LeftArrow\nframes 8"));
+			Assert.True(game.Player.position.x > -9.3f, game.Player.position.ToString());
+		}
+		using (Game game = new Game(new[] { "1:PLAYER NONE -6 0 0 0 0 true\nNONE NONE 0 -2.5 0 22 1 true\nSWAMP NONE -6 -1.9 0 2 0.2 true\n" }))
+		{
+			game.Start(1);
+			Assert.Contains("SWAMP", game.Run("frames 40"));
+			Assert.True(game.Player.swamp);
+			Assert.True(game.Player.position.y < -1.46f);
+		}
+		using (Game game = new Game(new[] { "1:PLAYER NONE -6 0 0 0 0 true\nNONE NONE 0 -2.5 0 22 1 true\nOUT_OF_AIR NONE -6 -1.9 0 2 0.2 true\n" }))
+		{
+			game.Start(1);
+			Assert.Contains("dropped", game.Run("frames 40"));
+			Assert.False(game.Player.updated);
+		}
+	}
+
+	[Fact]
+	public void AFallenYellowFirstLeavesItsSwordToThePlayer()
+	{
+		string level = Game.Floor + "YELLOW_ENEMY YELLOW_FIRST -2 -1.6 0 0 0 true\nLASER_GATE NONE -2 -0.5 0 0.3 3 false\nLASER_SWORD NONE 5 -1.4 0 0 0 false\n";
+		using (Game game = new Game(new[] { "33:" + level }))
+		{
+			game.Start(33);
+			game.Run("frames 130");
+			Assert.False(game.Unit<UnitYellow>().active);
+			Assert.Equal(GreenUnit.GreenWeapon.NONE, game.Unit<UnitYellow>().greenWeapon);
+			GreenLaserSword sword = game.Object<GreenLaserSword>(GreenTrait.LASER_SWORD);
+			Assert.True(sword.visible);
+			Assert.Contains("PICK_ITEM", game.Run("frames 120\nhold RightArrow\nframes 60"));
+			Assert.Equal(GreenUnit.GreenWeapon.SWORD, game.Player.greenWeapon);
+		}
+	}
+
+	[Fact]
+	public void UnitVisualsFollowTheirState()
+	{
+		using (Game game = new Game(new[] { "63:" + Game.Floor }))
+		{
+			game.Start(63);
+			Renderer trail = game.Scene<ScenePlayer>(game.Player).swordStoreObject.GetComponentsInChildren<Xft.XWeaponTrail>(true)[0].trailRenderer;
+			Assert.False(trail.enabled);
+			game.Run("tap LeftControl");
+			Assert.True(trail.enabled);
+			game.Run("frames 10");
+			Assert.False(trail.enabled);
+		}
+		using (Game game = new Game(new[] { "1:" + Game.Floor + "RED_ENEMY STILL_LEFT -2 -1.6 0 0 0 true\nNONE NONE -3.5 -1 0 0.3 2 true\n" }))
+		{
+			game.Start(1);
+			game.Run("frames 40");
+			SceneMissle missle = game.Controller.greenScene.GetComponentsInChildren<SceneMissle>(true).First(scene => scene.greenObject.trait2 == GreenTrait2.MISSLE_LASER_RED);
+			Assert.False(missle.greenObject.active);
+			Assert.True(missle.puffEffect.gameObject.activeSelf);
+			Assert.Equal(-3.35f + 0.136f, missle.puffEffect.transform.position.x, 2);
+		}
+		using (Game game = new Game(new[] { "1:" + Game.Floor + "ALIEN_SUCKER_ENEMY NONE -3 -1.7 0 0 0 true\n" }))
+		{
+			game.Start(1);
+			game.Run("frames 30");
+			SceneAlienEnemy sucker = game.Scene<SceneAlienEnemy>(game.Unit<UnitSucker>());
+			Assert.True(sucker.eyeObject.transform.position.x < sucker.backSprite.transform.position.x - 0.07f);
+			Assert.True(sucker.backSprite.scale.x > 1.05f && sucker.backSprite.scale.y < 0.95f);
 		}
 	}
 }
