@@ -8,9 +8,10 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 3.6f;
-		public int pixelWidth = 1280;
-		public int pixelHeight = 720;
+		// A 1280x720 screen, 100 pixels a unit.
+		const float orthographicSize = 3.6f;
+		const int pixelWidth = 1280;
+		const int pixelHeight = 720;
 
 		public static Camera main
 		{
@@ -49,8 +50,6 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point;
-		public float distance;
 	}
 
 	public class BoxCollider : Component
@@ -85,13 +84,7 @@ namespace UnityEngine
 				near = Mathf.Max(near, Mathf.Min(t1, t2));
 				far = Mathf.Min(far, Mathf.Max(t1, t2));
 			}
-			if (near > far || far < 0f || near > maxDistance)
-			{
-				return false;
-			}
-			hitInfo.distance = Mathf.Max(near, 0f);
-			hitInfo.point = ray.origin + hitInfo.distance * ray.direction;
-			return true;
+			return near <= far && far >= 0f && near <= maxDistance;
 		}
 	}
 

@@ -215,7 +215,7 @@ public class PlayTests
 			Assert.Contains("CRAWLER_ON", game.Start(55));
 			Assert.Contains("dropped", game.Run("frames 120"));
 			Assert.Equal(GreenTrait2.MISSLE_BIG_RED, TraitOf(game));
-			Assert.Equal(new Color(0.5f, 0f, 0f), game.Controller.greenScene.GetComponentsInChildren<SceneCrawler>()[0].eyeSprite.color);
+			Assert.Equal(new Color(0.5f, 0f, 0f), game.Controller.greenScene.GetComponentsInChildren<SceneCrawler>(false)[0].eyeSprite.color);
 		}
 	}
 
