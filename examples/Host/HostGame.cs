@@ -30,7 +30,14 @@ public class HostGame
 	// Runs one command line and answers with the status line (or what went wrong).
 	public string Run(string line)
 	{
-		return Execute(line) ?? Status();
+		try
+		{
+			return Execute(line) ?? Status();
+		}
+		catch (Exception e) when (e is FormatException || e is ArgumentException)
+		{
+			return "not understood: " + line;
+		}
 	}
 
 	// Runs one command line; answers what went wrong, or null.
