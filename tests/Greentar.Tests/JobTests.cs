@@ -191,6 +191,9 @@ public class JobTests
 			Assert.Contains("dropped | weapon POWER_ATTACK | gems 1 all 6", game.Run("hold RightArrow\nframes 150\nrelease RightArrow"));
 			Assert.Contains("Quo vadis?", game.Log);
 			Assert.StartsWith("continue", game.Run("frames 60"));
+			Vector3 camera = game.Controller.cameraFallow.transform.position;
+			game.Run("frames 30");
+			Assert.Equal(camera, game.Controller.cameraFallow.transform.position);
 			Assert.True(GreenPrefs.GetStoredSec() > 0);
 			Assert.StartsWith("game | level 1 | player -6.00,-1.66 alive | weapon POWER_ATTACK | gems 0 all 5", game.Run("click continue\nframes 40"));
 		}

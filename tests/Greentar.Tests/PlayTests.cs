@@ -476,6 +476,8 @@ public class PlayTests
 			Assert.False(missle.greenObject.active);
 			Assert.True(missle.puffEffect.gameObject.activeSelf);
 			Assert.Equal(-3.35f + 0.136f, missle.puffEffect.transform.position.x, 2);
+			game.Run("frames 40");
+			Assert.False(missle.puffEffect.gameObject.activeSelf);
 		}
 		using (Game game = new Game(new[] { "1:" + Game.Floor + "ALIEN_SUCKER_ENEMY NONE -3 -1.7 0 0 0 true\n" }))
 		{
