@@ -38,7 +38,7 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour behaviour in behaviours)
 			{
-				bool active = behaviour.isActiveAndEnabled && !behaviour.destroyed;
+				bool active = behaviour.isActiveAndEnabled;
 				if (active && !behaviour.wasActive)
 				{
 					Send(behaviour, "OnEnable");
@@ -47,7 +47,7 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour behaviour in behaviours)
 			{
-				if (!behaviour.started && behaviour.isActiveAndEnabled && !behaviour.destroyed)
+				if (!behaviour.started && behaviour.isActiveAndEnabled)
 				{
 					behaviour.started = true;
 					Send(behaviour, "Start");
@@ -55,7 +55,7 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour behaviour in behaviours)
 			{
-				if (behaviour.started && behaviour.isActiveAndEnabled && !behaviour.destroyed)
+				if (behaviour.started && behaviour.isActiveAndEnabled)
 				{
 					Send(behaviour, "Update");
 				}
