@@ -214,6 +214,7 @@ public class JobTests
 			Assert.StartsWith("menu | Continue", game.Run("release RightArrow\ntap Escape\ntap Escape"));
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Null(game.Controller.greenScene);
+			Assert.True(game.Controller.menuObject.lockedButton.gameObject.activeInHierarchy);
 		}
 	}
 

@@ -197,6 +197,7 @@ public class GreenController : MonoBehaviour
         if(GreenPrefs.GetCurrentLevel() > 0)
         {
             startText.text = "Continue";
+            menuObject.lockedButton.gameObject.SetActive(true);
         }
         else
         {
