@@ -237,6 +237,10 @@ public class JobTests
 			Assert.Equal(0.5f, menu.rightButton.transform.GetChild(0).GetComponent<tk2dSlicedSprite>().color.a);
 			Assert.StartsWith("menu", game.Run("release LeftArrow\ntap Escape"));
 		}
+		using (Game game = new Game(prefs: "layout=2"))
+		{
+			Assert.StartsWith("options | Layout 2", game.Run("click options"));
+		}
 	}
 
 	[Fact]

@@ -258,6 +258,7 @@ public class GameMenuController : MonoBehaviour
 		if (layout == 0) {
 			layout = 1;
 		}
+		layoutButtonText.text = "Layout " + layout;
 		
 		SetLayout(layout);
 	}
