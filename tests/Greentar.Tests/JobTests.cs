@@ -119,7 +119,7 @@ public class JobTests
 		{
 			game.Start(1);
 			Assert.Equal(GreenUnit.GreenWeapon.POWER_ATTACK, game.Player.greenWeapon);
-			game.Run("tap LeftControl\nframes 60");
+			Assert.Contains("POWERFALL", game.Run("tap LeftControl\nframes 60"));
 			Assert.False(game.Unit<UnitRed>().active);
 			Assert.True(game.Player.active);
 		}

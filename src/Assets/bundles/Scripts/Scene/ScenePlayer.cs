@@ -55,7 +55,7 @@ public class ScenePlayer: SceneObject
 
 		if(greenUnit.attackFlag)
 		{
-			if(greenUnit.greenWeapon == GreenUnit.GreenWeapon.BLASTER)
+			if(greenUnit.greenWeapon == GreenUnit.GreenWeapon.POWER_ATTACK)
 			{
 				if (!greenUnit.onTheEdge)
 				{
