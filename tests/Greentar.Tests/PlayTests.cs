@@ -117,7 +117,8 @@ public class PlayTests
 			+ "GEAR_LASER KEY_RED -2 -1.6 90 0 0 true\nSAND NONE -5 -1.68 0 0.64 0.64 true\n"
 			+ "GEAR_LASER KEY_RED 2 -1.6 -90 0 0 true\nGEAR_PIPE KEY_BLUE 5 -1.6 0 0.4 0.4 true\nGEAR_GATE KEY_BLUE 8 -0.5 0 0.5 3 true\n"
 			+ "GEAR_LASER KEY_RED 2 1 -90 0 0 true\nLASER_GATE CONSTANT 5 1 0 0.3 1 true\n"
-			+ "GEAR_LASER KEY_RED 2 3 -90 0 0 true\nCIRCLE_LASER_SMALL NONE 5 3 0 0 0 true\n";
+			+ "GEAR_LASER KEY_RED 2 3 -90 0 0 true\nCIRCLE_LASER_SMALL NONE 5 3 0 0 0 true\n"
+			+ "GEAR_LASER KEY_RED -7.52 5 180 0 0 true\nCIRCLE_LASER_SMALL NONE -8 2 0 0 0 true\n";
 		using (Game game = new Game(new[] { "1:" + level }))
 		{
 			game.Start(1);
@@ -132,6 +133,7 @@ public class PlayTests
 			Assert.True(game.Object<GreenGearGate>(GreenTrait.GEAR_GATE).toogle);
 			Assert.Contains(game.Level.greenMissles, missle => missle.updated && missle.moveVector.x < 0f && Mathf.Abs(missle.position.y - 1f) < 0.01f);
 			Assert.Contains(game.Level.greenMissles, missle => missle.updated && missle.moveVector.x < 0f && Mathf.Abs(missle.position.y - 3f) < 0.01f);
+			Assert.Contains(game.Level.greenMissles, missle => missle.updated && missle.position.x < 0f && missle.moveVector.x > 4f);
 			Assert.Equal(1, game.Object<GreenSand>(GreenTrait.SAND).sandDurability);
 		}
 	}

@@ -185,7 +185,7 @@ public class GreenMissle : GreenObject
 					destroy = true;
 					collisionObject = greenObject;
 					float angle = (float)Math.Atan2(offset.y, offset.x) * 57.29578f;
-					collisionEdgeVector = Quaternion.Euler(0f, 0f, 0f - angle) * Vector3.up;
+					collisionEdgeVector = Quaternion.Euler(0f, 0f, angle) * Vector3.down;
 					continue;
 				}
 			}
