@@ -62,6 +62,9 @@ public class HostGame
 				Input.Release(Key(argument));
 				Frames(1);
 				return null;
+			case "axis":
+				Input.SetAxis(argument, float.Parse(words.Length > 2 ? words[2] : null, CultureInfo.InvariantCulture));
+				return null;
 			case "click":
 				return Click(argument);
 			case "touch":

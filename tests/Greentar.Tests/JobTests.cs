@@ -54,10 +54,11 @@ public class JobTests
 			float shortJump = Peak(game, 3) - floorY;
 			Assert.True(fullJump > 2f && shortJump < 0.5f * fullJump, fullJump + " " + shortJump);
 			float x = game.Player.position.x;
-			Input.SetAxis("Horizontal", -1f);
+			game.Run("axis Horizontal -1\nframes 30\naxis Horizontal 0\nframes 30");
+			float stopped = game.Player.position.x;
+			Assert.True(stopped < x - 1f);
 			game.Run("frames 30");
-			Input.SetAxis("Horizontal", 0f);
-			Assert.True(game.Player.position.x < x - 1f);
+			Assert.Equal(stopped, game.Player.position.x, 3);
 		}
 	}
 
