@@ -15,7 +15,7 @@ public class JobTests
 	{
 		using (Game game = new Game(prefs: "cLevel=3 has_high_score=1 high_gems=12 high_time=125"))
 		{
-			Assert.StartsWith("menu | Continue, best 12 gems 2:5", game.Run("frames 30"));
+			Assert.StartsWith("menu | Continue, best 12 gems 2:05", game.Run("frames 30"));
 			Assert.Equal("Music0", Music(game));
 		}
 		using (Game game = new Game())
@@ -253,8 +253,8 @@ public class JobTests
 			Assert.Contains("weapon NONE", game.Start(82));
 			SceneScore text = game.Scene<SceneScore>(game.Object<GreenObject>(GreenObject.GreenTrait.TEXT));
 			Assert.Equal("7", text.gemsScore.text);
-			Assert.Equal("2:5", text.timeScore.text);
-			Assert.StartsWith("menu | Continue, best 7 gems 2:5", game.Run("tap Escape\ntap Escape"));
+			Assert.Equal("2:05", text.timeScore.text);
+			Assert.StartsWith("menu | Continue, best 7 gems 2:05", game.Run("tap Escape\ntap Escape"));
 		}
 	}
 

@@ -408,7 +408,7 @@ public class PlayTests
 			Assert.True(game.Object<GreenObject>(GreenTrait.STAR).position.y < 12f);
 			game.Run("frames 1000");
 			Assert.True(game.Object<GreenObject>(GreenTrait.CREDITS).visible);
-			Assert.StartsWith("menu | Start, best 3 gems 0:0 | saved level 0", game.Run("frames 2100"));
+			Assert.StartsWith("menu | Start, best 3 gems 0:00 | saved level 0", game.Run("frames 2100"));
 			Assert.Equal(3, GreenPrefs.GetHighGems());
 		}
 	}

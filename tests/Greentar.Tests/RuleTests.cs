@@ -107,23 +107,23 @@ public class RuleTests
 	{
 		using (new Game(prefs: "stored_gems=9 stored_time=125"))
 		{
-			Assert.Equal("2:5", GreenPrefs.GetStoredTime());
+			Assert.Equal("2:05", GreenPrefs.GetStoredTime());
 			Assert.False(GreenPrefs.HasHighScore());
 			GreenPrefs.UpdateMaxScore();
 			Assert.True(GreenPrefs.HasHighScore());
 			Assert.Equal(9, GreenPrefs.GetHighGems());
-			Assert.Equal("2:5", GreenPrefs.GetHighTime());
+			Assert.Equal("2:05", GreenPrefs.GetHighTime());
 			GreenPrefs.UpdateTimeCount(356400);
 			GreenPrefs.UpdateGemCount(-1);
 			GreenPrefs.UpdateMaxScore();
 			Assert.Equal(9, GreenPrefs.GetHighGems());
-			Assert.Equal("2:5", GreenPrefs.GetHighTime());
+			Assert.Equal("2:05", GreenPrefs.GetHighTime());
 			Assert.Equal("LONG", GreenPrefs.GetStoredTime());
 			GreenPrefs.NewGameStats();
 			GreenPrefs.UpdateGemCount(9);
 			GreenPrefs.UpdateTimeCount(61);
 			GreenPrefs.UpdateMaxScore();
-			Assert.Equal("1:1", GreenPrefs.GetHighTime());
+			Assert.Equal("1:01", GreenPrefs.GetHighTime());
 		}
 	}
 

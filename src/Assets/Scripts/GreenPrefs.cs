@@ -42,7 +42,7 @@ public class GreenPrefs
 			return "LONG";
 		}
 		
-		return "" + mins + ":" + (prefTime - mins * 60);
+		return "" + mins + ":" + (prefTime - mins * 60).ToString("00");
 	}
 
 	public static void UpdateMaxScore()
@@ -95,7 +95,7 @@ public class GreenPrefs
 			return "LONG";
 		}
 			
-		return "" + mins + ":" + (prefTime - mins * 60);
+		return "" + mins + ":" + (prefTime - mins * 60).ToString("00");
 	}
 
 	public static void SetCurrentLevel(int cLevel)
