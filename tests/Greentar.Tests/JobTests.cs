@@ -1,4 +1,5 @@
 // One short test a job of ../shared/JOBS.md, through SceneLoader, GreenController and the level.
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -39,6 +40,20 @@ public class JobTests
 			Assert.Equal(game.Player.position.x, game.Controller.cameraFallow.transform.position.x, 3);
 			Assert.True(game.Controller.gameMenuController.gameObject.activeInHierarchy);
 			Assert.Equal("Music1", Music(game));
+		}
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			using (Game game = new Game(new[] { "47:" + Game.Floor }, "cLevel=47"))
+			{
+				game.Run("click start\nframes 40");
+				Assert.Equal(new Vector3(-26f, -13.41f, 30f), game.Unit<UnitSpiker>().position);
+			}
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
 		}
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class GreenLevelPlans
@@ -20,8 +21,8 @@ public class GreenLevelPlans
 				GreenLevelPlans.UnitDesc unitDesc = new GreenLevelPlans.UnitDesc();
 				unitDesc.trait1 = (GreenObject.GreenTrait)Enum.Parse(typeof(GreenObject.GreenTrait), array[i], true);
 				unitDesc.trait2 = (GreenObject.GreenTrait2)Enum.Parse(typeof(GreenObject.GreenTrait2), array[i + 1], true);
-				unitDesc.pos = new Vector3(float.Parse(array[i + 2]), float.Parse(array[i + 3]), GreenLevelPlans.Z_POSITION);
-				unitDesc.rot = float.Parse(array[i + 4]);
+				unitDesc.pos = new Vector3(float.Parse(array[i + 2], CultureInfo.InvariantCulture), float.Parse(array[i + 3], CultureInfo.InvariantCulture), GreenLevelPlans.Z_POSITION);
+				unitDesc.rot = float.Parse(array[i + 4], CultureInfo.InvariantCulture);
 				unitDesc.visible = array[i + 5].Equals("true");
 				unitDesc.sphere = array[i + 6].Equals("true");
 				unitDesc.flag = array[i + 7].Equals("true");
