@@ -80,6 +80,15 @@ public class PlayTests
 			Assert.Contains("SWORD_BLOCK", game.Run("hold LeftControl\nframes 120"));
 			Assert.True(game.Player.active);
 		}
+		using (Game game = new Game(new[] { "63:" + Game.Floor + "YELLOW_ENEMY NONE 2 -1.6 0 0 0 true\nYELLOW_ENEMY NONE 3 -1.6 0 0 0 true\n" }))
+		{
+			game.Start(63);
+			UnitYellow[] yellows = game.Level.greenUnits.OfType<UnitYellow>().ToArray();
+			yellows[1].swordAttack = 0;
+			yellows[1].swordSide = -1;
+			yellows[1].SwordHit(yellows[0]);
+			Assert.True(yellows[0].swordBlocked && yellows[1].active);
+		}
 	}
 
 	[Fact]

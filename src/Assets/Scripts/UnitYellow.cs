@@ -317,7 +317,14 @@ public class UnitYellow : GreenUnit
 			{
 				if(gUnit.position.x > position.x)
 				{
-					(gUnit as UnitPlayer).SwordBlocked(this);
+					if(gUnit is UnitYellow)
+					{
+						(gUnit as UnitYellow).SwordBlocked(this);
+					}
+					else
+					{
+						(gUnit as UnitPlayer).SwordBlocked(this);
+					}
 					float r1 = Random.Range(-10f, 10f);
 					weaponPos = new Vector3(0.3f, 0.2f, -0.1f);
 					weaponRot = Quaternion.Euler(0f, 0f, 180 + r1);
@@ -333,7 +340,14 @@ public class UnitYellow : GreenUnit
 			{
 				if(gUnit.position.x < position.x)
 				{
-					(gUnit as UnitPlayer).SwordBlocked(this);
+					if(gUnit is UnitYellow)
+					{
+						(gUnit as UnitYellow).SwordBlocked(this);
+					}
+					else
+					{
+						(gUnit as UnitPlayer).SwordBlocked(this);
+					}
 					float r2 = Random.Range(-10f, 10f);
 					weaponPos = new Vector3(0.3f, 0.2f, -0.1f);
 					weaponRot = Quaternion.Euler(0f, 0f, 180 + r2);
