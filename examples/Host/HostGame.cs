@@ -34,7 +34,7 @@ public class HostGame
 		{
 			return Execute(line) ?? Status();
 		}
-		catch (Exception e) when (e is FormatException || e is ArgumentException)
+		catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException)
 		{
 			return "not understood: " + line;
 		}
