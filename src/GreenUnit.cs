@@ -594,6 +594,10 @@ public class GreenUnit : GreenObject
         }
     }
 
+    public virtual void SwordBlocked(GreenUnit gUnit)
+    {
+    }
+
     public void ParaliseUnit()
     {
         if (!paralysis)

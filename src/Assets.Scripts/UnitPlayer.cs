@@ -709,7 +709,7 @@ public class UnitPlayer : GreenUnit
         }
     }
 
-    public void SwordBlocked(GreenUnit gUnit)
+    public override void SwordBlocked(GreenUnit gUnit)
     {
         swordBlocked = true;
         attackWait = 2.0f;

@@ -317,14 +317,7 @@ public class UnitYellow : GreenUnit
 			{
 				if(gUnit.position.x > position.x)
 				{
-					if(gUnit is UnitYellow)
-					{
-						(gUnit as UnitYellow).SwordBlocked(this);
-					}
-					else
-					{
-						(gUnit as UnitPlayer).SwordBlocked(this);
-					}
+					gUnit.SwordBlocked(this);
 					float r1 = Random.Range(-10f, 10f);
 					weaponPos = new Vector3(0.3f, 0.2f, -0.1f);
 					weaponRot = Quaternion.Euler(0f, 0f, 180 + r1);
@@ -340,14 +333,7 @@ public class UnitYellow : GreenUnit
 			{
 				if(gUnit.position.x < position.x)
 				{
-					if(gUnit is UnitYellow)
-					{
-						(gUnit as UnitYellow).SwordBlocked(this);
-					}
-					else
-					{
-						(gUnit as UnitPlayer).SwordBlocked(this);
-					}
+					gUnit.SwordBlocked(this);
 					float r2 = Random.Range(-10f, 10f);
 					weaponPos = new Vector3(0.3f, 0.2f, -0.1f);
 					weaponRot = Quaternion.Euler(0f, 0f, 180 + r2);
@@ -404,7 +390,7 @@ public class UnitYellow : GreenUnit
 		}
 	}
 	
-	public void SwordBlocked(GreenUnit gUnit)
+	public override void SwordBlocked(GreenUnit gUnit)
 	{
 		swordBlocked = true;
 		attackWait = 2;
