@@ -4,13 +4,13 @@ public class GreenLogics
 {
 	public static Quaternion GetSlideQuaternion(Vector3 vec)
 	{
-		float z = 57.29578f * Mathf.Atan2(vec.y, vec.x);
+		float z = Mathf.Rad2Deg * Mathf.Atan2(vec.y, vec.x);
 		return Quaternion.Euler(0f, 0f, z);
 	}
 
 	public static Quaternion GetSlideQuaternion(Vector3 vec, float angleOffset)
 	{
-		float z = 57.29578f * Mathf.Atan2(vec.y, vec.x) + angleOffset;
+		float z = Mathf.Rad2Deg * Mathf.Atan2(vec.y, vec.x) + angleOffset;
 		return Quaternion.Euler(0f, 0f, z);
 	}
 
@@ -24,7 +24,7 @@ public class GreenLogics
 		Vector3 normalized = mainVec.normalized;
 		Vector3 normalized2 = mirrorVec.normalized;
 		float f = Mathf.Acos(normalized.x * normalized2.x + normalized.y * normalized2.y);
-		return Quaternion.Euler(0f, 0f, 114.59156f * f) * mainVec;
+		return Quaternion.Euler(0f, 0f, 2f * Mathf.Rad2Deg * f) * mainVec;
 	}
 
 	public static bool CheckSwordSlash(GreenObject gObj, Vector3 position, Vector3 moveVec)

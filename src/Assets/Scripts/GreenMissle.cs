@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -133,7 +132,7 @@ public class GreenMissle : GreenObject
 	{
 		destroy = false;
 		moveVector = GreenLogics.GetReflectionVector(moveVector, edgeVector);
-		moveAngle = (float)Math.Atan2(moveVector.y, moveVector.x) * 57.29578f;
+		moveAngle = Mathf.Atan2(moveVector.y, moveVector.x) * Mathf.Rad2Deg;
 		lastMove = Vector3.zero;
 		SetSourceObject(source);
 		Sounds.PlaySound(SoundsEnum.LASER_REFLECT);
@@ -184,7 +183,7 @@ public class GreenMissle : GreenObject
 					}
 					destroy = true;
 					collisionObject = greenObject;
-					float angle = (float)Math.Atan2(offset.y, offset.x) * 57.29578f;
+					float angle = Mathf.Atan2(offset.y, offset.x) * Mathf.Rad2Deg;
 					collisionEdgeVector = Quaternion.Euler(0f, 0f, angle) * Vector3.down;
 					continue;
 				}
@@ -245,7 +244,7 @@ public class GreenMissle : GreenObject
 		SetSourceObject(sourceObj);
 		position = pos;
 		moveVector = mVector;
-		moveAngle = (float)Math.Atan2(moveVector.y, moveVector.x) * 57.29578f;
+		moveAngle = Mathf.Atan2(moveVector.y, moveVector.x) * Mathf.Rad2Deg;
 		lastMove = Vector3.zero;
 		scaleMag = 0.1f;
 		scale = scaleMag * Vector3.one;

@@ -78,7 +78,7 @@ public class UnitCrawler : GreenUnit
         {
             Vector3 chaserNormal = greenTarget.position - position;
 
-            float chaserAngle = 57.29578f * Mathf.Atan2(chaserNormal.y, chaserNormal.x);
+            float chaserAngle = Mathf.Rad2Deg * Mathf.Atan2(chaserNormal.y, chaserNormal.x);
             float angleCenter = chaserAngle - (startRotDeg + 90f);
 
             if (angleCenter < -180f)
