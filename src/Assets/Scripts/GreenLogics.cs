@@ -21,10 +21,10 @@ public class GreenLogics
 
 	public static Vector3 GetReflectionVector(Vector3 mainVec, Vector3 mirrorVec)
 	{
-		Vector3 normalized = mainVec.normalized;
-		Vector3 normalized2 = mirrorVec.normalized;
-		float f = Mathf.Acos(normalized.x * normalized2.x + normalized.y * normalized2.y);
-		return Quaternion.Euler(0f, 0f, 2f * Mathf.Rad2Deg * f) * mainVec;
+		Vector3 mainDir = mainVec.normalized;
+		Vector3 mirrorDir = mirrorVec.normalized;
+		float angle = Mathf.Acos(mainDir.x * mirrorDir.x + mainDir.y * mirrorDir.y);
+		return Quaternion.Euler(0f, 0f, 2f * Mathf.Rad2Deg * angle) * mainVec;
 	}
 
 	public static bool CheckSwordSlash(GreenObject gObj, Vector3 position, Vector3 moveVec)
@@ -34,31 +34,31 @@ public class GreenLogics
 		{
 			for (int i = 0; i < gObj.GetVerticesCount(); i++)
 			{
-				Vector3 vector = ((i != gObj.GetVerticesCount() - 1) ? gObj.GetVertex(i + 1) : gObj.GetVertex(0)) - gObj.GetVertex(i);
-				float magnitude = vector.magnitude;
-				vector /= magnitude;
-				Vector3 vector2 = new Vector3(-vector.y, vector.x, 0f);
-				Vector3 a = position - gObj.GetVertex(i);
-				float num = a.x * vector2.x + a.y * vector2.y;
-				float num2 = moveVec.x * vector2.x + moveVec.y * vector2.y;
-				float num3 = mrg - num;
-				if (num2 <= 0f && num3 > -UnitUtils.MRG && num2 + num3 < UnitUtils.MRG)
+				Vector3 edgeV = ((i != gObj.GetVerticesCount() - 1) ? gObj.GetVertex(i + 1) : gObj.GetVertex(0)) - gObj.GetVertex(i);
+				float eL = edgeV.magnitude;
+				edgeV /= eL;
+				Vector3 outD = new Vector3(-edgeV.y, edgeV.x, 0f);
+				Vector3 rPos = position - gObj.GetVertex(i);
+				float trCoaf = rPos.x * outD.x + rPos.y * outD.y;
+				float tmCoaf = moveVec.x * outD.x + moveVec.y * outD.y;
+				float over = mrg - trCoaf;
+				if (tmCoaf <= 0f && over > -UnitUtils.MRG && tmCoaf + over < UnitUtils.MRG)
 				{
-					float num4 = 0f;
-					if (num3 >= 0f)
+					float k = 0f;
+					if (over >= 0f)
 					{
-						if (num3 < UnitUtils.MRGEDGE)
+						if (over < UnitUtils.MRGEDGE)
 						{
-							num4 = 0f;
+							k = 0f;
 						}
-						else if (num2 < 0f)
+						else if (tmCoaf < 0f)
 						{
-							num4 = -num3 / num2;
+							k = -over / tmCoaf;
 						}
-						Vector3 vec = num4 * moveVec;
-						Vector3 a2 = position - vec;
-						float num5 = (a2.x - gObj.GetVertex(i).x) * vector.x + (a2.y - gObj.GetVertex(i).y) * vector.y;
-						if (num5 + mrg > 0f && magnitude + mrg > num5)
+						Vector3 rVec = k * moveVec;
+						Vector3 pos = position - rVec;
+						float relPos = (pos.x - gObj.GetVertex(i).x) * edgeV.x + (pos.y - gObj.GetVertex(i).y) * edgeV.y;
+						if (relPos + mrg > 0f && eL + mrg > relPos)
 						{
 							return true;
 						}
