@@ -72,28 +72,28 @@ public class GreenCrate : GreenObject
     {
         for (int i = 0; i < greenObject.GetVerticesCount(); i++)
         {
-            Vector3 canalPieceEdge = (i == greenObject.GetVerticesCount() - 1 ?
+            Vector3 edge = (i == greenObject.GetVerticesCount() - 1 ?
                 greenObject.GetVertex(0) : greenObject.GetVertex(i + 1)) - greenObject.GetVertex(i);
-            float moveDistance = canalPieceEdge.magnitude;
-            canalPieceEdge = canalPieceEdge / moveDistance;
-            Vector3 canalPieceNormEdge = new Vector3(-canalPieceEdge.y, canalPieceEdge.x, 0f);
-            Vector3 rotmMove = position - greenObject.GetVertex(i);
-            float startDistance = rotmMove.x * canalPieceNormEdge.x + rotmMove.y * canalPieceNormEdge.y;
-            float projectedSlide = lastMove.x * canalPieceNormEdge.x + lastMove.y * canalPieceNormEdge.y;
-            float dd = radius - startDistance;
-            if (projectedSlide <= 0 && dd > -UnitUtils.MRG && projectedSlide + dd < 0 + UnitUtils.MRG)
+            float edgeLength = edge.magnitude;
+            edge = edge / edgeLength;
+            Vector3 normal = new Vector3(-edge.y, edge.x, 0f);
+            Vector3 fromVertex = position - greenObject.GetVertex(i);
+            float distance = fromVertex.x * normal.x + fromVertex.y * normal.y;
+            float moveDot = lastMove.x * normal.x + lastMove.y * normal.y;
+            float overlap = radius - distance;
+            if (moveDot <= 0 && overlap > -UnitUtils.MRG && moveDot + overlap < 0 + UnitUtils.MRG)
             {
-                float timeBefore = 0f;
-                if (dd >= 0)
+                float backFactor = 0f;
+                if (overlap >= 0)
                 {
-                    if (dd < UnitUtils.MRGEDGE)
-                        timeBefore = 0f;
-                    else if (projectedSlide < 0)
-                        timeBefore = -dd / projectedSlide;
-                    Vector3 newMove = timeBefore * lastMove;
-                    Vector3 pos = position - newMove;
-                    float distanceFromEdge = (pos.x - greenObject.GetVertex(i).x) * canalPieceEdge.x + (pos.y - greenObject.GetVertex(i).y) * canalPieceEdge.y;
-                    if (distanceFromEdge + radius > 0 && moveDistance + radius > distanceFromEdge)
+                    if (overlap < UnitUtils.MRGEDGE)
+                        backFactor = 0f;
+                    else if (moveDot < 0)
+                        backFactor = -overlap / moveDot;
+                    Vector3 backMove = backFactor * lastMove;
+                    Vector3 backPos = position - backMove;
+                    float along = (backPos.x - greenObject.GetVertex(i).x) * edge.x + (backPos.y - greenObject.GetVertex(i).y) * edge.y;
+                    if (along + radius > 0 && edgeLength + radius > along)
                     {
                         sandDurability = 1;
                         active = false;

@@ -197,14 +197,14 @@ public class GreenMissle : GreenObject
 		for (int i = 0; i < greenObject.GetVerticesCount(); i++)
 		{
 			Vector3 edge = ((i != greenObject.GetVerticesCount() - 1) ? (greenObject.GetVertex(i + 1) - greenObject.GetVertex(i)) : (greenObject.GetVertex(0) - greenObject.GetVertex(i)));
-			float magnitude = edge.magnitude;
-			edge /= magnitude;
-			Vector3 normalized = new Vector3(0f - edge.y, edge.x, 0f);
+			float edgeLength = edge.magnitude;
+			edge /= edgeLength;
+			Vector3 normal = new Vector3(-edge.y, edge.x, 0f);
 			Vector3 fromVertex = position - greenObject.GetVertex(i);
-			float distance = fromVertex.x * normalized.x + fromVertex.y * normalized.y;
-			float moveDot = lastMove.x * normalized.x + lastMove.y * normalized.y;
+			float distance = fromVertex.x * normal.x + fromVertex.y * normal.y;
+			float moveDot = lastMove.x * normal.x + lastMove.y * normal.y;
 			float overlap = radius - distance;
-			if (!(moveDot <= 0f) || !(overlap > 0f - UnitUtils.MRG) || !(moveDot + overlap < 0f + UnitUtils.MRG))
+			if (!(moveDot <= 0f) || !(overlap > -UnitUtils.MRG) || !(moveDot + overlap < UnitUtils.MRG))
 			{
 				continue;
 			}
@@ -217,12 +217,12 @@ public class GreenMissle : GreenObject
 				}
 				else if (moveDot < 0f)
 				{
-					backFactor = (0f - overlap) / moveDot;
+					backFactor = -overlap / moveDot;
 				}
 				Vector3 backMove = backFactor * lastMove;
 				Vector3 backPos = position - backMove;
 				float along = (backPos.x - greenObject.GetVertex(i).x) * edge.x + (backPos.y - greenObject.GetVertex(i).y) * edge.y;
-				if (along + radius > 0f && magnitude + radius > along && backFactor >= maxOver)
+				if (along + radius > 0f && edgeLength + radius > along && backFactor >= maxOver)
 				{
 					maxOver = backFactor;
 					edgePos = backPos;
