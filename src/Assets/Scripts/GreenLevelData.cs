@@ -62,11 +62,11 @@ public class GreenLevelData
 				greenUnit.UpdateGreenObject();
 			}
 		}
-		foreach (GreenMissle greenMissle2 in greenMissles)
+		foreach (GreenMissle greenMissle in greenMissles)
 		{
-			if (greenMissle2.IsPresent())
+			if (greenMissle.IsPresent())
 			{
-				greenMissle2.CheckCollisions();
+				greenMissle.CheckCollisions();
 			}
 		}
 	}

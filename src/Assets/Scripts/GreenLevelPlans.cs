@@ -7,29 +7,29 @@ public class GreenLevelPlans
 {
 	public static List<GreenUnit> GetUnitDescTable(int level)
 	{
-		List<GreenUnit> list = new List<GreenUnit>();
+		List<GreenUnit> units = new List<GreenUnit>();
 		string unitPlans = GreenLevelPlans.GetUnitPlans(level);
 		if (!string.IsNullOrEmpty(unitPlans))
 		{
-			string[] array = unitPlans.Trim().Split(new char[]
+			string[] values = unitPlans.Trim().Split(new char[]
 			{
 				' ',
 				'|'
 			});
-			for (int i = 0; i < array.Length; i += 8)
+			for (int i = 0; i < values.Length; i += 8)
 			{
 				GreenLevelPlans.UnitDesc unitDesc = new GreenLevelPlans.UnitDesc();
-				unitDesc.trait1 = (GreenObject.GreenTrait)Enum.Parse(typeof(GreenObject.GreenTrait), array[i], true);
-				unitDesc.trait2 = (GreenObject.GreenTrait2)Enum.Parse(typeof(GreenObject.GreenTrait2), array[i + 1], true);
-				unitDesc.pos = new Vector3(float.Parse(array[i + 2], CultureInfo.InvariantCulture), float.Parse(array[i + 3], CultureInfo.InvariantCulture), GreenLevelPlans.Z_POSITION);
-				unitDesc.rot = float.Parse(array[i + 4], CultureInfo.InvariantCulture);
-				unitDesc.visible = array[i + 5].Equals("true");
-				unitDesc.sphere = array[i + 6].Equals("true");
-				unitDesc.flag = array[i + 7].Equals("true");
-				list.Add(GreenLevelPlans.GetGreenUnit(unitDesc));
+				unitDesc.trait1 = (GreenObject.GreenTrait)Enum.Parse(typeof(GreenObject.GreenTrait), values[i], true);
+				unitDesc.trait2 = (GreenObject.GreenTrait2)Enum.Parse(typeof(GreenObject.GreenTrait2), values[i + 1], true);
+				unitDesc.pos = new Vector3(float.Parse(values[i + 2], CultureInfo.InvariantCulture), float.Parse(values[i + 3], CultureInfo.InvariantCulture), GreenLevelPlans.Z_POSITION);
+				unitDesc.rot = float.Parse(values[i + 4], CultureInfo.InvariantCulture);
+				unitDesc.visible = values[i + 5].Equals("true");
+				unitDesc.sphere = values[i + 6].Equals("true");
+				unitDesc.flag = values[i + 7].Equals("true");
+				units.Add(GreenLevelPlans.GetGreenUnit(unitDesc));
 			}
 		}
-		return list;
+		return units;
 	}
 
 	private static GreenUnit GetGreenUnit(GreenLevelPlans.UnitDesc uDesc)

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class GreenSceneReverse
@@ -7,19 +6,19 @@ public class GreenSceneReverse
 	{
 		GreenScene greenScene = GreenController.Get().greenScene;
 		GreenLevelData levelData = GreenController.Get().levelData;
-		SceneObject[] componentsInChildren = greenScene.GetComponentsInChildren<SceneObject>(true);
-		foreach (SceneObject sceneObject in componentsInChildren)
+		SceneObject[] sceneObjects = greenScene.GetComponentsInChildren<SceneObject>(true);
+		foreach (SceneObject sceneObject in sceneObjects)
 		{
 			if (sceneObject.greenObject == null)
 			{
 				GreenObject greenObject = null;
-				bool flag = true;
+				bool isObject = true;
 				if (sceneObject.trait == GreenObject.GreenTrait.PLAYER)
 				{
 					levelData.greenPlayer = new UnitPlayer();
 					greenObject = levelData.greenPlayer;
 					levelData.greenUnits.Add(levelData.greenPlayer);
-					flag = false;
+					isObject = false;
 					if (sceneObject.trait2 == GreenObject.GreenTrait2.PLAYER_INTRO)
 					{
 						levelData.greenPlayer.greenAI = new PlayerIntroAI();
@@ -38,49 +37,49 @@ public class GreenSceneReverse
 					UnitRed unitRed = new UnitRed();
 					greenObject = unitRed;
 					levelData.greenUnits.Add(unitRed);
-					flag = false;
+					isObject = false;
 				}
 				else if (sceneObject.trait == GreenObject.GreenTrait.YELLOW_ENEMY)
 				{
 					UnitYellow unitYellow = new UnitYellow();
 					greenObject = unitYellow;
 					levelData.greenUnits.Add(unitYellow);
-					flag = false;
+					isObject = false;
 				}
 				else if (sceneObject.trait == GreenObject.GreenTrait.BLUE_ENEMY)
 				{
 					UnitBlue unitBlue = new UnitBlue();
 					greenObject = unitBlue;
 					levelData.greenUnits.Add(unitBlue);
-					flag = false;
+					isObject = false;
 				}
 				else if (sceneObject.trait == GreenObject.GreenTrait.ALIEN_ALLY)
 				{
 					UnitAlly unitAlly = new UnitAlly();
 					greenObject = unitAlly;
 					levelData.greenUnits.Add(unitAlly);
-					flag = false;
+					isObject = false;
 				}
 				else if (sceneObject.trait == GreenObject.GreenTrait.ALIEN_SUCKER || sceneObject.trait == GreenObject.GreenTrait.ALIEN_SUCKER_ENEMY)
 				{
 					UnitSucker unitSucker = new UnitSucker();
 					greenObject = unitSucker;
 					levelData.greenUnits.Add(unitSucker);
-					flag = false;
+					isObject = false;
 				}
 				else if (sceneObject.trait == GreenObject.GreenTrait.ALIEN_FLOATER)
 				{
 					UnitFloater unitFloater = new UnitFloater();
 					greenObject = unitFloater;
 					levelData.greenUnits.Add(unitFloater);
-					flag = false;
+					isObject = false;
 				}
 				else if (sceneObject.trait == GreenObject.GreenTrait.ALIEN_LION_ENEMY)
 				{
 					UnitLion unitLion = new UnitLion();
 					greenObject = unitLion;
 					levelData.greenUnits.Add(unitLion);
-					flag = false;
+					isObject = false;
 				}
 				if (sceneObject.trait == GreenObject.GreenTrait.OBJECT_SHAKER)
 				{
@@ -186,7 +185,7 @@ public class GreenSceneReverse
 				{
 					greenObject = new GreenStar();
 				}
-				else if (flag)
+				else if (isObject)
 				{
 					greenObject = new GreenObject();
 				}
@@ -194,16 +193,16 @@ public class GreenSceneReverse
 				greenObject.rotation = sceneObject.transform.rotation;
 				greenObject.scale = sceneObject.transform.localScale;
 				greenObject.visible = sceneObject.visible;
-				foreach (Transform transform in sceneObject.vertecs)
+				foreach (Transform vertex in sceneObject.vertecs)
 				{
-					greenObject.vertecs.Add(transform.transform.position);
+					greenObject.vertecs.Add(vertex.position);
 				}
 				SceneUtils.ConvertBoxCollider(greenObject, sceneObject);
 				greenObject.CalculateZeroRadius();
 				greenObject.trait = sceneObject.trait;
 				greenObject.trait2 = sceneObject.trait2;
 				sceneObject.SetGreenObject(greenObject);
-				if (flag)
+				if (isObject)
 				{
 					levelData.greenObjects.Add(greenObject);
 				}
@@ -215,38 +214,38 @@ public class GreenSceneReverse
 	{
 		GreenScene greenScene = GreenController.Get().greenScene;
 		GreenLevelData levelData = GreenController.Get().levelData;
-		SceneObject[] componentsInChildren = greenScene.GetComponentsInChildren<SceneObject>(true);
+		SceneObject[] sceneObjects = greenScene.GetComponentsInChildren<SceneObject>(true);
 		foreach (GreenMissle greenMissle in levelData.greenMissles)
 		{
-			SceneMissle component = UnityEngine.Object.Instantiate<GameObject>(GreenController.Get().sceneMissle.gameObject).GetComponent<SceneMissle>();
-			component.transform.parent = greenScene.transform;
-			component.trait = greenMissle.trait;
-			component.trait2 = greenMissle.trait2;
-			component.SetGreenObject(greenMissle);
+			SceneMissle sceneMissle = UnityEngine.Object.Instantiate<GameObject>(GreenController.Get().sceneMissle.gameObject).GetComponent<SceneMissle>();
+			sceneMissle.transform.parent = greenScene.transform;
+			sceneMissle.trait = greenMissle.trait;
+			sceneMissle.trait2 = greenMissle.trait2;
+			sceneMissle.SetGreenObject(greenMissle);
 		}
 		foreach (GreenUnit greenUnit in levelData.greenUnits)
 		{
-			bool flag = false;
-			for (int j = 0; j < componentsInChildren.Length; j++)
+			bool hasSceneObject = false;
+			for (int j = 0; j < sceneObjects.Length; j++)
 			{
-				if (componentsInChildren[j].greenObject == greenUnit)
+				if (sceneObjects[j].greenObject == greenUnit)
 				{
-					flag = true;
+					hasSceneObject = true;
 				}
 			}
-			if (!flag)
+			if (!hasSceneObject)
 			{
 				SceneUnitBuilder.CreateSceneUnit(greenUnit);
 			}
 		}
-		foreach (SceneObject sceneObject in componentsInChildren)
+		foreach (SceneObject sceneObject in sceneObjects)
 		{
 			if (sceneObject.trait == GreenObject.GreenTrait.GATE_END)
 			{
-				ParticleSystem[] componentsInChildren2 = sceneObject.GetComponentsInChildren<ParticleSystem>(true);
-				if (componentsInChildren2.Length > 0)
+				ParticleSystem[] particleSystems = sceneObject.GetComponentsInChildren<ParticleSystem>(true);
+				if (particleSystems.Length > 0)
 				{
-					componentsInChildren2[0].gameObject.GetComponent<ParticleSystemRenderer>().material = GreenController.Get().gateEndMat;
+					particleSystems[0].gameObject.GetComponent<ParticleSystemRenderer>().material = GreenController.Get().gateEndMat;
 				}
 			}
 		}
@@ -255,31 +254,31 @@ public class GreenSceneReverse
 	public static void ClearCustomComponents()
 	{
 		GreenScene greenScene = GreenController.Get().greenScene;
-		BoxCollider[] componentsInChildren = greenScene.GetComponentsInChildren<BoxCollider>(true);
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		BoxCollider[] boxColliders = greenScene.GetComponentsInChildren<BoxCollider>(true);
+		for (int i = 0; i < boxColliders.Length; i++)
 		{
-			if (componentsInChildren[i].gameObject != greenScene.gameObject)
+			if (boxColliders[i].gameObject != greenScene.gameObject)
 			{
-				UnityEngine.Object.Destroy(componentsInChildren[i]);
+				UnityEngine.Object.Destroy(boxColliders[i]);
 			}
 		}
-		foreach (CustomBlock obj in greenScene.GetComponentsInChildren<CustomBlock>(true))
+		foreach (CustomBlock customBlock in greenScene.GetComponentsInChildren<CustomBlock>(true))
 		{
-			UnityEngine.Object.Destroy(obj);
+			UnityEngine.Object.Destroy(customBlock);
 		}
-		foreach (CustomLava obj2 in greenScene.GetComponentsInChildren<CustomLava>(true))
+		foreach (CustomLava customLava in greenScene.GetComponentsInChildren<CustomLava>(true))
 		{
-			UnityEngine.Object.Destroy(obj2);
+			UnityEngine.Object.Destroy(customLava);
 		}
-		foreach (BlockDecorator obj3 in greenScene.GetComponentsInChildren<BlockDecorator>(true))
+		foreach (BlockDecorator blockDecorator in greenScene.GetComponentsInChildren<BlockDecorator>(true))
 		{
-			UnityEngine.Object.Destroy(obj3);
+			UnityEngine.Object.Destroy(blockDecorator);
 		}
 		foreach (SandBridge sandBridge in greenScene.GetComponentsInChildren<SandBridge>(true))
 		{
 			while (sandBridge.transform.childCount > 0)
 			{
-				sandBridge.transform.GetChild(0).transform.parent = greenScene.transform;
+				sandBridge.transform.GetChild(0).parent = greenScene.transform;
 			}
 			UnityEngine.Object.Destroy(sandBridge.gameObject);
 		}

@@ -46,11 +46,11 @@ public class PlayerIntroAI : GreenAI
 		}
 		if (stage == 1)
 		{
-			foreach (GreenObject greenObject2 in GreenLevelData.Get().greenObjects)
+			foreach (GreenObject greenObject in GreenLevelData.Get().greenObjects)
 			{
-				if (greenObject2.trait == GreenObject.GreenTrait.SPECIAL_SIGN1)
+				if (greenObject.trait == GreenObject.GreenTrait.SPECIAL_SIGN1)
 				{
-					sign = greenObject2;
+					sign = greenObject;
 					stage = 2;
 					waitTime = 1f;
 					return;
@@ -107,19 +107,19 @@ public class PlayerIntroAI : GreenAI
 			}
 			if (stage == 6)
 			{
-				foreach (GreenObject greenObject3 in GreenLevelData.Get().greenObjects)
+				foreach (GreenObject greenObject in GreenLevelData.Get().greenObjects)
 				{
-					if (greenObject3.trait == GreenObject.GreenTrait.OBJECT_SHAKER)
+					if (greenObject.trait == GreenObject.GreenTrait.OBJECT_SHAKER)
 					{
-						(greenObject3 as GreenShaker).StopShaker();
+						(greenObject as GreenShaker).StopShaker();
 						break;
 					}
 				}
-				foreach (GreenObject greenObject4 in GreenLevelData.Get().greenObjects)
+				foreach (GreenObject greenObject in GreenLevelData.Get().greenObjects)
 				{
-					if (greenObject4.trait == GreenObject.GreenTrait.SPECIAL_SIGN2)
+					if (greenObject.trait == GreenObject.GreenTrait.SPECIAL_SIGN2)
 					{
-						greenObject4.visible = false;
+						greenObject.visible = false;
 						break;
 					}
 				}
@@ -143,20 +143,20 @@ public class PlayerIntroAI : GreenAI
 			}
 			if (stage == 9)
 			{
-				foreach (GreenObject greenObject5 in GreenLevelData.Get().greenObjects)
+				foreach (GreenObject greenObject in GreenLevelData.Get().greenObjects)
 				{
-					if (greenObject5.trait == GreenObject.GreenTrait.SPECIAL_SIGN3)
+					if (greenObject.trait == GreenObject.GreenTrait.SPECIAL_SIGN3)
 					{
-						greenObject5.visible = true;
+						greenObject.visible = true;
 						Sounds.PlaySound(SoundsEnum2.LIGHTNING);
 						break;
 					}
 				}
-				foreach (GreenObject greenObject6 in GreenLevelData.Get().greenObjects)
+				foreach (GreenObject greenObject in GreenLevelData.Get().greenObjects)
 				{
-					if (greenObject6.trait == GreenObject.GreenTrait.TELEPORT_EFFECT)
+					if (greenObject.trait == GreenObject.GreenTrait.TELEPORT_EFFECT)
 					{
-						(greenObject6 as GreenTeleportEffect).TeleportHide(greenObj);
+						(greenObject as GreenTeleportEffect).TeleportHide(greenObj);
 						break;
 					}
 				}
@@ -166,11 +166,11 @@ public class PlayerIntroAI : GreenAI
 			}
 			if (stage == 11)
 			{
-				foreach (GreenObject greenObject7 in GreenLevelData.Get().greenObjects)
+				foreach (GreenObject greenObject in GreenLevelData.Get().greenObjects)
 				{
-					if (greenObject7.trait == GreenObject.GreenTrait.SPECIAL_SIGN3)
+					if (greenObject.trait == GreenObject.GreenTrait.SPECIAL_SIGN3)
 					{
-						greenObject7.visible = false;
+						greenObject.visible = false;
 						break;
 					}
 				}
