@@ -569,7 +569,7 @@ public class UnitPlayer : GreenUnit
         {
             if (gUnit.IsPresent())
             {
-                if (gUnit != (GreenUnit) this)
+                if (gUnit != this)
                 {
                     Vector3 swordPos = position
                                        + new Vector3(swordSide * 2.0f * radius, 0.0f, 0.0f);

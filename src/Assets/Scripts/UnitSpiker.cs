@@ -44,7 +44,7 @@ public class UnitSpiker : GreenUnit
 		{
 			if(greenTarget != null && greenTarget.active)
 			{
-				Vector2 dVec = (Vector2)(greenTarget.position - position);
+				Vector2 dVec = greenTarget.position - position;
                                 float mag = dVec.magnitude;
                                 float nDist = Mathf.Abs(nPVec.x * dVec.x + nPVec.y * dVec.y) - radius;
 				if(mag < 7f * UnitUtils.PLAYER_RADIUS)

@@ -279,7 +279,7 @@ public class UnitYellow : GreenUnit
 					else if(attackFlag)
 					{
 						swordAttack = Random.Range(1, 4);
-						Sounds.PlaySound((SoundsEnum)(((int)SoundsEnum.SWORD_SWING_1)+swordAttack-1));
+						Sounds.PlaySound(SoundsEnum.SWORD_SWING_1 + (swordAttack - 1));
 						attackIv = 0;
 						weaponPos = UnitUtils.GetSwordPos(swordAttack, attackIv);
 						weaponRot = UnitUtils.GetSwordRot(swordAttack, attackIv);
@@ -295,7 +295,7 @@ public class UnitYellow : GreenUnit
 		{
 			if(gUnit.IsPresent() && gUnit != this)
 			{
-				Vector3 swordPos = position + new Vector3((float)swordSide * 2 * radius, 0, 0);
+				Vector3 swordPos = position + new Vector3(swordSide * 2 * radius, 0, 0);
 				Vector3 target = gUnit.position;
 				
 				swordPos.z = 0;

@@ -235,7 +235,7 @@ public class GreenController : MonoBehaviour
     public void ShowContinueGame()
     {
         cameraFallow.StopFallowing();
-        this.gameMenuController.gameObject.gameObject.SetActive(false);
+        gameMenuController.gameObject.SetActive(false);
         continueObject.gameObject.SetActive(true);
         if (adStarter.CheckPlayAd())
         {
@@ -306,7 +306,7 @@ public class GreenController : MonoBehaviour
         levelData = new GreenLevelData();
         levelData.InitInstance();
 
-        greenScene = GameObject.Instantiate(Resources.Load<GreenScene>(string.Concat("Levels/SceneRoot", level)));
+        greenScene = GameObject.Instantiate(Resources.Load<GreenScene>("Levels/SceneRoot" + level));
 
         GreenSceneReverse.ClearCustomComponents();
 
