@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class UnitPlayer : GreenUnit
 {
-    private float tmpWait = 3f;
+    private float freezeWait = 3f;
 
     private bool triggerWeapon;
     private float attackWait;
@@ -29,10 +29,10 @@ public class UnitPlayer : GreenUnit
             }
         }
 
-        if (freeze && tmpWait > 0)
+        if (freeze && freezeWait > 0)
         {
-            tmpWait -= GreenTime.dt;
-            if (tmpWait < 0)
+            freezeWait -= GreenTime.dt;
+            if (freezeWait < 0)
             {
                 GreenController.Get().ChangeLevel(true);
             }

@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class PlayerOutroAI : GreenAI
 {
-	private GreenSpaceship spaceship1;
+	private GreenSpaceship playerSpaceship;
 
-	private GreenSpaceship spaceship2;
+	private GreenSpaceship allySpaceship;
 
 	private GreenObject endScoreObject;
 
@@ -36,11 +36,11 @@ public class PlayerOutroAI : GreenAI
 			{
 				if (greenObject.trait2 == GreenObject.GreenTrait2.PLAYER_END)
 				{
-					spaceship1 = greenObject as GreenSpaceship;
+					playerSpaceship = greenObject as GreenSpaceship;
 				}
 				else if (greenObject.trait2 == GreenObject.GreenTrait2.ALLY_END)
 				{
-					spaceship2 = greenObject as GreenSpaceship;
+					allySpaceship = greenObject as GreenSpaceship;
 				}
 			}
 			else if (greenObject.trait == GreenObject.GreenTrait.TEXT)
@@ -59,13 +59,13 @@ public class PlayerOutroAI : GreenAI
 		base.UpdateAI(greenObj);
 		if (!triggered)
 		{
-			if (greenObj.position.x < spaceship1.position.x)
+			if (greenObj.position.x < playerSpaceship.position.x)
 			{
 				greenObj.position.x += GreenTime.dt;
 			}
-			if (greenObj.position.x >= spaceship1.position.x)
+			if (greenObj.position.x >= playerSpaceship.position.x)
 			{
-				spaceship1.BoardUnit(greenObj);
+				playerSpaceship.BoardUnit(greenObj);
 				triggered = true;
 				wait1 = 3f;
 			}
@@ -75,8 +75,8 @@ public class PlayerOutroAI : GreenAI
 			wait1 -= GreenTime.dt;
 			if (wait1 <= 0f)
 			{
-				spaceship1.LiftOff();
-				spaceship2.LiftOff();
+				playerSpaceship.LiftOff();
+				allySpaceship.LiftOff();
 				wait2 = 5f;
 			}
 		}
@@ -85,8 +85,8 @@ public class PlayerOutroAI : GreenAI
 			wait2 -= GreenTime.dt;
 			if (wait2 <= 0f)
 			{
-				spaceship1.Hover();
-				spaceship2.Hover();
+				playerSpaceship.Hover();
+				allySpaceship.Hover();
 				wait3 = 9f;
 				endScoreObject.visible = true;
 				foreach (GreenObject greenObject in GreenLevelData.Get().greenObjects)
@@ -104,8 +104,8 @@ public class PlayerOutroAI : GreenAI
 			if (wait3 <= 0f)
 			{
 				GreenController.Get().cameraFallow.StopFallowing();
-				spaceship1.LiftOff();
-				spaceship2.LiftOff();
+				playerSpaceship.LiftOff();
+				allySpaceship.LiftOff();
 				wait4 = 3f;
 			}
 		}
@@ -114,8 +114,8 @@ public class PlayerOutroAI : GreenAI
 			wait4 -= GreenTime.dt;
 			if (wait4 <= 0f)
 			{
-				spaceship1.Hover();
-				spaceship2.Hover();
+				playerSpaceship.Hover();
+				allySpaceship.Hover();
 				wait5 = 10f;
 				creditsObject.visible = true;
 			}

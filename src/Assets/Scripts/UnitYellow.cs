@@ -318,9 +318,9 @@ public class UnitYellow : GreenUnit
 				if(gUnit.position.x > position.x)
 				{
 					gUnit.SwordBlocked(this);
-					float r1 = Random.Range(-10f, 10f);
+					float rotZ = Random.Range(-10f, 10f);
 					weaponPos = new Vector3(0.3f, 0.2f, -0.1f);
-					weaponRot = Quaternion.Euler(0f, 0f, 180 + r1);
+					weaponRot = Quaternion.Euler(0f, 0f, 180 + rotZ);
 					attackBlocked = true;
 					attackIv = 1f;
 				}
@@ -334,9 +334,9 @@ public class UnitYellow : GreenUnit
 				if(gUnit.position.x < position.x)
 				{
 					gUnit.SwordBlocked(this);
-					float r2 = Random.Range(-10f, 10f);
+					float rotZ = Random.Range(-10f, 10f);
 					weaponPos = new Vector3(0.3f, 0.2f, -0.1f);
-					weaponRot = Quaternion.Euler(0f, 0f, 180 + r2);
+					weaponRot = Quaternion.Euler(0f, 0f, 180 + rotZ);
 					attackBlocked = true;
 					attackIv = 1f;
 				}
@@ -401,9 +401,9 @@ public class UnitYellow : GreenUnit
 	
 	void BlockMissle(GreenMissle gMissle)
 	{
-		float r1 = Random.Range(-10f, 10f);
+		float rotZ = Random.Range(-10f, 10f);
 		weaponPos = new Vector3(0.3f, 0.2f, -0.1f);
-		weaponRot = Quaternion.Euler(0f, 0f, 180 + r1);
+		weaponRot = Quaternion.Euler(0f, 0f, 180 + rotZ);
 		attackBlocked = true;
 		attackIv = 1f;
 		

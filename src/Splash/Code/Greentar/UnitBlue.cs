@@ -20,7 +20,7 @@ public class UnitBlue : GreenUnit
         enemy = true;
         radius = UnitUtils.PLAYER_RADIUS;
         greenTarget = GreenLevelData.Get().greenPlayer;
-        target1 = GreenLevelData.Get().greenPlayer;
+        playerUnit = GreenLevelData.Get().greenPlayer;
         for (int i = 0; i < GreenLevelData.Get().greenUnits.Count;i++)
         {
             if(GreenLevelData.Get().greenUnits[i].trait == GreenTrait.ALIEN_ALLY)
@@ -52,8 +52,8 @@ public class UnitBlue : GreenUnit
                     triggered = true;
 
                     triggeredWait = 10f;
-                    target1.ResetMove();
-                    target1.SetSwirlState(3);
+                    playerUnit.ResetMove();
+                    playerUnit.SetSwirlState(3);
                 }
             }
         }
@@ -64,7 +64,7 @@ public class UnitBlue : GreenUnit
     private float triggered3Wait;
     private float triggered4Wait;
 
-    private GreenUnit target1;
+    private GreenUnit playerUnit;
     private UnitAlly allyUnit;
 
     public override void ActionUnit()
@@ -77,16 +77,16 @@ public class UnitBlue : GreenUnit
                 {
                     if(triggeredWait>0f)
                     {
-                        target1.ResetMove();
-                        target1.swordSide = 1;
-                        target1.moveSide = 1;
+                        playerUnit.ResetMove();
+                        playerUnit.swordSide = 1;
+                        playerUnit.moveSide = 1;
 
-                        if (target1.position.y < 7f)
+                        if (playerUnit.position.y < 7f)
                         {
-                            target1.position.y += 0.5f * GreenTime.dt;
-                            if(target1.position.y>7f)
+                            playerUnit.position.y += 0.5f * GreenTime.dt;
+                            if(playerUnit.position.y>7f)
                             {
-                                target1.position.y = 7f;
+                                playerUnit.position.y = 7f;
                             }
                         }
 
@@ -103,7 +103,7 @@ public class UnitBlue : GreenUnit
                         }
                     }else if(triggered2Wait>0f)
                     {
-                        target1.SetSwirlState(0);
+                        playerUnit.SetSwirlState(0);
                         allyUnit.SetSwirlState(1);
 
                         triggered2Wait -= GreenTime.dt;
@@ -112,7 +112,7 @@ public class UnitBlue : GreenUnit
                             triggered3Wait = 4f;
                         }
 
-                        if(target1.position.x>31.26f)
+                        if(playerUnit.position.x>31.26f)
                         {
                             //stop
                             triggered2Wait = 0;
@@ -122,7 +122,7 @@ public class UnitBlue : GreenUnit
                     }else if(triggered3Wait>0f)
                     {
 
-                        target1.SetSwirlState(1);
+                        playerUnit.SetSwirlState(1);
                         allyUnit.SetSwirlState(3);
                         allyUnit.ResetMove();
 
@@ -141,30 +141,30 @@ public class UnitBlue : GreenUnit
                         if(triggered3Wait<=0f)
                         {
                             triggered4Wait = 4f;
-                            target1.SetSwirlState(3);
+                            playerUnit.SetSwirlState(3);
                         }
 
-                        if (target1.position.x > 31.26f)
+                        if (playerUnit.position.x > 31.26f)
                         {
                             //stop
                             triggered2Wait = 0;
                             triggered3Wait = 0;
                             triggered4Wait = 1f;
-                            target1.SetSwirlState(3);
+                            playerUnit.SetSwirlState(3);
                         }
 
                     }else if(triggered4Wait>0f)
                     {
-                        target1.ResetMove();
-                        target1.swordSide = 1;
-                        target1.moveSide = 1;
+                        playerUnit.ResetMove();
+                        playerUnit.swordSide = 1;
+                        playerUnit.moveSide = 1;
 
-                        if (target1.position.y < 7.9f)
+                        if (playerUnit.position.y < 7.9f)
                         {
-                            target1.position.y += 0.5f * GreenTime.dt;
-                            if (target1.position.y > 7.9f)
+                            playerUnit.position.y += 0.5f * GreenTime.dt;
+                            if (playerUnit.position.y > 7.9f)
                             {
-                                target1.position.y = 7.9f;
+                                playerUnit.position.y = 7.9f;
                             }
                         }
 
@@ -185,7 +185,7 @@ public class UnitBlue : GreenUnit
                 {
                     if (swirlWait > 0f)
                     {
-                        target1.SetSwirlState(0);
+                        playerUnit.SetSwirlState(0);
                         swirlWait -= GreenTime.dt;
                         if(swirlWait<=0f)
                         {
@@ -193,7 +193,7 @@ public class UnitBlue : GreenUnit
                         }
                     }else if(swirlTry>0f)
                     {
-                        target1.SetSwirlState(1);
+                        playerUnit.SetSwirlState(1);
                         swirlTry -= GreenTime.dt;
                         if(swirlTry<=0f)
                         {
@@ -201,7 +201,7 @@ public class UnitBlue : GreenUnit
                         }
                     }else if(swirlEffective>0f)
                     {
-                        target1.SetSwirlState(2);
+                        playerUnit.SetSwirlState(2);
                         swirlEffective -= GreenTime.dt;
                         if (swirlEffective <= 0f)
                         {
@@ -212,7 +212,7 @@ public class UnitBlue : GreenUnit
             }
             else
             {
-                target1.SetSwirlState(0);
+                playerUnit.SetSwirlState(0);
             }
             UpdateAttack();
         }
@@ -263,7 +263,7 @@ public class UnitBlue : GreenUnit
         greenSmile = GreenSmile.BLUE_GONE;
         Sounds.PlaySound(SoundsEnum.FALLENEMY);
 
-        target1.SetSwirlState(0);
+        playerUnit.SetSwirlState(0);
         allyUnit.SetSwirlState(0);
 
         allyUnit.triggered = true;

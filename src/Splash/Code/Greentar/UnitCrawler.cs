@@ -104,7 +104,7 @@ public class UnitCrawler : GreenUnit
                 }
             }
 
-            cRot = Quaternion.Euler(0f, 0f, chaserAngle);
+            chaserRot = Quaternion.Euler(0f, 0f, chaserAngle);
         }
     }
 
@@ -187,8 +187,8 @@ public class UnitCrawler : GreenUnit
                 if(attackIv<=0)
                 {
                     Vector3 firePos = new Vector3(0.4f, 0f, 0f);
-                    Vector3 pos = position + (cRot * firePos);
-                    Vector3 vel = (cRot * new Vector3(5f, 0f, 0f));
+                    Vector3 pos = position + (chaserRot * firePos);
+                    Vector3 vel = (chaserRot * new Vector3(5f, 0f, 0f));
                     GreenLevelData.Get().CreateMissles(this, GreenTrait2.MISSLE_BIG_RED, pos, vel);
                     attackIv = 0.5f;
                 }
@@ -211,7 +211,7 @@ public class UnitCrawler : GreenUnit
         }
     }
 
-    public Quaternion cRot = Quaternion.identity;
+    public Quaternion chaserRot = Quaternion.identity;
 
     public override void UpdateRotation()
     {

@@ -42,7 +42,7 @@ public class SceneCrawler: SceneObject
 				}
 				eyeSprite.color = Color.Lerp(new Color(0f, 0.5f, 0f), new Color(0.5f, 0f, 0f), redEye);
 			}
-			eyeBackObj.transform.rotation = crawler.cRot;
+			eyeBackObj.transform.rotation = crawler.chaserRot;
 		}
 
 		if(crawler.moveLeft || crawler.moveRight)
