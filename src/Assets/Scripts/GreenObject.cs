@@ -187,7 +187,7 @@ public class GreenObject
 
 	public void CalculateZeroRadius()
 	{
-		if (!(radius == 0f))
+		if (radius != 0f)
 		{
 			return;
 		}

@@ -20,14 +20,14 @@ public class SceneLoader : MonoBehaviour
 		}
 		if (this.loadScene)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(Resources.Load<GameObject>("GreenSceneContent"));
-			this.greenController = gameObject.GetComponentsInChildren<GreenController>(true)[0];
+			GameObject sceneContent = UnityEngine.Object.Instantiate<GameObject>(Resources.Load<GameObject>("GreenSceneContent"));
+			this.greenController = sceneContent.GetComponentsInChildren<GreenController>(true)[0];
 			this.loadScene = false;
 			this.counter = 10;
 			return;
 		}
 		this.greenController.InitGreenController();
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	private int counter;
