@@ -81,7 +81,7 @@ public class GreenCrate : GreenObject
             float distance = fromVertex.x * normal.x + fromVertex.y * normal.y;
             float moveDot = lastMove.x * normal.x + lastMove.y * normal.y;
             float overlap = radius - distance;
-            if (moveDot <= 0 && overlap > -UnitUtils.MRG && moveDot + overlap < 0 + UnitUtils.MRG)
+            if (moveDot <= 0 && overlap > -UnitUtils.MRG && moveDot + overlap < UnitUtils.MRG)
             {
                 float backFactor = 0f;
                 if (overlap >= 0)
