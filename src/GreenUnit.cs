@@ -539,12 +539,12 @@ public class GreenUnit : GreenObject
 
     public void ApplyVectorTracton(float traction)
     {
-        float val = moveVector.magnitude;
-        if (val > 0f)
+        float speed = moveVector.magnitude;
+        if (speed > 0f)
         {
             Vector3 tractonVector = -1f * moveVector.normalized;
             Vector3 deltaVector = traction * GreenTime.dt * tractionMag * tractonVector;
-            if (deltaVector.magnitude > val)
+            if (deltaVector.magnitude > speed)
                 moveVector = Vector3.zero;
             else
                 moveVector = moveVector + deltaVector;
